@@ -42,6 +42,23 @@ public class PowerUpManager : MonoBehaviour
 
     private void ActivatePowerUp(EPowerUp powerUp)
     {
+        switch (powerUp)
+        {
+            case EPowerUp.WhiteColor:
+                _shipShooting.WhiteColor = true;
+                StartCoroutine(Delay(_powerUpDuration, () =>
+                {
+                    _shipShooting.WhiteColor = false;
+                    // The target may be of a colour other than the chosen one.
+                    _shipController.Reset();
+                }));
+                break;
+            case EPowerUp.FireRate:
+                _shipShooting.ShootingSpeed = PlayerInfo.Instance.FireRate * 2f;
+                StartCoroutine(Delay(_powerUpDuration,
+                    () => _shipShooting.ShootingSpeed = PlayerInfo.Instance.FireRate));
+                break;
+        }
     }
 
     private IEnumerator Delay(float delay, Action onAction)

@@ -59,12 +59,14 @@ namespace PluginWrappers.IAPs.UnityIAP
             {
                 onPurchased?.Invoke(purchased);
 
-                // Sent after the caller's callback and whether or not the purchase succeeded,
-                // since the purchased flag is not checked.
-                Analytics.CustomEvent("iap_buyed", new Dictionary<string, object>
+                // Sent after the caller's callback, and only for a completed purchase.
+                if (purchased)
                 {
-                    { "productID", productID }
-                });
+                    Analytics.CustomEvent("iap_buyed", new Dictionary<string, object>
+                    {
+                        { "productID", productID }
+                    });
+                }
             });
         }
 

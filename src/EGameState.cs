@@ -1,0 +1,6 @@
+public enum EGameState
+{
+    Menu,
+    Game,
+    Lose
+}

@@ -1,0 +1,5 @@
+public enum EPowerUp
+{
+    WhiteColor,
+    FireRate
+}
