@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine's components and assets that the game's scripts and the example use. No
 // renderer and no sound device: sprites, texts and particles keep their state and draw nothing, and an
 // AudioSource plays nothing.
+using System.Linq;
+
 namespace UnityEngine
 {
     /// <summary>
@@ -10,8 +12,8 @@ namespace UnityEngine
     {
         public float orthographicSize { get; set; } = 5f;
 
-        public static Camera main => Engine.Objects.Find(o => o.activeInHierarchy && o.GetComponent<Camera>() != null)
-            ?.GetComponent<Camera>();
+        public static Camera main => Engine.Objects.Where(o => o.activeInHierarchy)
+            .Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 
         public Vector3 ScreenToWorldPoint(Vector3 position) => transform.position + new Vector3(
             (position.x / Screen.width - 0.5f) * 2f * orthographicSize * Screen.width / Screen.height,
