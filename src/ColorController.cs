@@ -68,6 +68,12 @@ public class ColorController : MonoBehaviour
 
     private void SelectColor(int index)
     {
+        // No colours yet, or fewer than the keys and buttons: that choice does nothing.
+        if (_currentGameColors == null || index >= _currentGameColors.Length)
+        {
+            return;
+        }
+
         Color color = _currentGameColors[index];
         // Picking the colour already selected raises no event.
         if (CurrentColor != color)
@@ -94,7 +100,7 @@ public class ColorController : MonoBehaviour
 
     private void Update()
     {
-        // Keys 1–3 pick the first three game colours; each index must exist in _currentGameColors.
+        // Keys 1–3 pick the first three game colours; a key with no colour does nothing.
         if (Input.GetKeyDown(KeyCode.Alpha1))
         {
             SelectColor(0);

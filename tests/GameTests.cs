@@ -33,6 +33,13 @@ public class GameTests
     public void AColourIsChosenByClickAndByKey()
     {
         var scene = Scene.Load();
+        // A key with no colour behind it, before the first round or past the colour count, does nothing.
+        Engine.PressKey(KeyCode.Alpha1);
+        Run(1f / 60);
+        scene.ColorController.SelectNewColors(2);
+        Engine.PressKey(KeyCode.Alpha3);
+        Run(1f / 60);
+        Assert.Equal(Color.white, scene.ColorController.CurrentColor);
         scene.PlayButton.onClick.Invoke();
         var colors = scene.ColorController.GetColors();
         var changes = 0;
