@@ -1,5 +1,5 @@
 // Stand-in for the Appodeal ad SDK, an ad service that is not rebuilt: it shows no ads. Each call writes
-// a line and is kept, so a caller can see what the SDK was told.
+// a line and is counted, so a caller can see how often the SDK was started and resumed.
 using System;
 
 namespace AppodealAds.Unity.Api
@@ -9,15 +9,11 @@ namespace AppodealAds.Unity.Api
         public const int INTERSTITIAL = 3;
         public const int BANNER = 4;
 
-        public static string AppKey { get; private set; }
-        public static int AdTypes { get; private set; }
         public static int Initializations { get; private set; }
         public static int Resumes { get; private set; }
 
         public static void initialize(string appKey, int adTypes)
         {
-            AppKey = appKey;
-            AdTypes = adTypes;
             Initializations++;
             Console.WriteLine($"Appodeal: initialized, ad types {adTypes}");
         }

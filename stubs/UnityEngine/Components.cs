@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's components and assets that the game's scripts and the example use. No
-// renderer and no sound device: sprites, texts and particles keep their state and draw nothing, and an
-// AudioSource plays nothing.
+// renderer and no sound device: sprites and texts keep their state and draw nothing, particles and an
+// AudioSource play nothing.
 using System.Linq;
 
 namespace UnityEngine
@@ -32,15 +32,15 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        internal Gradient Gradient;
+        public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule();
 
-        public bool isPlaying { get; private set; }
+        public void Play()
+        {
+        }
 
-        public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule { System = this };
-
-        public void Play() => isPlaying = true;
-
-        public void Stop() => isPlaying = false;
+        public void Stop()
+        {
+        }
 
         public void Clear()
         {
@@ -48,24 +48,17 @@ namespace UnityEngine
 
         public struct ColorOverLifetimeModule
         {
-            internal ParticleSystem System;
-
             public Gradient color
             {
-                set => System.Gradient = value;
+                set { }
             }
         }
     }
 
     public sealed class Gradient
     {
-        public GradientColorKey[] colorKeys { get; private set; }
-        public GradientAlphaKey[] alphaKeys { get; private set; }
-
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
         {
-            this.colorKeys = colorKeys;
-            this.alphaKeys = alphaKeys;
         }
     }
 
