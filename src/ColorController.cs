@@ -32,8 +32,6 @@ public class ColorController : MonoBehaviour
             selectButton.onClick.AddListener(() =>
             {
                 _fingerObject.SetActive(false);
-                Color color = new Color(selectButton.image.color.r, selectButton.image.color.g,
-                    selectButton.image.color.b, 1f);
                 SelectColor(index);
             });
         }
@@ -124,6 +122,6 @@ public class ColorController : MonoBehaviour
 
     public Color GetRandomColor()
     {
-        return _currentGameColors[UnityEngine.Random.Range(0, _currentGameColors.Length)];
+        return _currentGameColors[Random.Range(0, _currentGameColors.Length)];
     }
 }

@@ -58,7 +58,6 @@ public class SquadSpawner : MonoBehaviour
         var spawnCount = Random.Range(3, 6);
         var step = 1.1f;
 
-        var posMax = spawnCount * step;
         // 5 blocks span slots -2..2 around zero. An even row cannot be symmetric, so 4 blocks use
         // -2..1 or, half the time, -1..2.
         var x = -(spawnCount / 2);
