@@ -90,9 +90,9 @@ public class PowerUpManager : MonoBehaviour
                 // about a quarter of rolls. _powerUpInfos must not be empty.
                 if (UnityEngine.Random.Range(0f, 100f) <= _chance)
                 {
-                    var _powerUpInfo = _powerUpInfos[UnityEngine.Random.Range(0, _powerUpInfos.Length)];
-                    _currentPowerUpType = _powerUpInfo.PowerUpType;
-                    _currentPowerUp = Instantiate(_powerUpInfo.PowerUpObject);
+                    var powerUpInfo = _powerUpInfos[UnityEngine.Random.Range(0, _powerUpInfos.Length)];
+                    _currentPowerUpType = powerUpInfo.PowerUpType;
+                    _currentPowerUp = Instantiate(powerUpInfo.PowerUpObject);
                     // Placed at the mirrored screen-bottom y pushed 20% further out. With the
                     // camera at the origin, that is above the top edge.
                     _currentPowerUp.transform.position = new Vector3(UnityEngine.Random.Range(-_worldWight, _worldWight),

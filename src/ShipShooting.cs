@@ -45,16 +45,16 @@ public class ShipShooting : MonoBehaviour
 
         _shootTimer = 1f / ShootingSpeed;
 
-        var bullet = _bullets.FirstOrDefault(b => b.name == bulletName);
+        var bulletPrefab = _bullets.FirstOrDefault(b => b.name == bulletName);
 
         // Makes 50 bullets. Each prefab needs a child named "Sprite" with a SpriteRenderer, cached
         // so both renderers can be tinted. Calling again without Clear adds 50 more.
         for (var i = 0; i < 50; i++)
         {
-            var _bullet = Instantiate(bullet);
-            _bullet.gameObject.SetActive(false);
-            _bulletsPool.Add(_bullet);
-            _sprites.Add(_bullet, _bullet.transform.Find("Sprite").GetComponent<SpriteRenderer>());
+            var bullet = Instantiate(bulletPrefab);
+            bullet.gameObject.SetActive(false);
+            _bulletsPool.Add(bullet);
+            _sprites.Add(bullet, bullet.transform.Find("Sprite").GetComponent<SpriteRenderer>());
         }
     }
 
@@ -64,14 +64,14 @@ public class ShipShooting : MonoBehaviour
     /// </summary>
     public void Clear()
     {
-        foreach (var _bullet in _spawnedBullets)
+        foreach (var bullet in _spawnedBullets)
         {
-            Destroy(_bullet.gameObject);
+            Destroy(bullet.gameObject);
         }
 
-        foreach (var _bullet in _bulletsPool)
+        foreach (var bullet in _bulletsPool)
         {
-            Destroy(_bullet.gameObject);
+            Destroy(bullet.gameObject);
         }
 
         _spawnedBullets.Clear();
@@ -84,22 +84,22 @@ public class ShipShooting : MonoBehaviour
         // Finished bullets are collected and removed after the loop, because the list cannot
         // change while enumerated.
         _bulletsForClear.Clear();
-        foreach (var _bullet in _spawnedBullets)
+        foreach (var bullet in _spawnedBullets)
         {
-            _bullet.transform.position += Vector3.up * _bulletSpeed * Time.deltaTime;
+            bullet.transform.position += Vector3.up * _bulletSpeed * Time.deltaTime;
             // A bullet hidden by a block hit keeps moving while inactive and returns to the pool
             // only after passing _maxY.
-            if (_bullet.transform.position.y > _maxY)
+            if (bullet.transform.position.y > _maxY)
             {
-                _bullet.gameObject.SetActive(false);
-                _bulletsForClear.Add(_bullet);
+                bullet.gameObject.SetActive(false);
+                _bulletsForClear.Add(bullet);
             }
         }
 
-        foreach (var _bullet in _bulletsForClear)
+        foreach (var bullet in _bulletsForClear)
         {
-            _spawnedBullets.Remove(_bullet);
-            _bulletsPool.Add(_bullet);
+            _spawnedBullets.Remove(bullet);
+            _bulletsPool.Add(bullet);
         }
 
         _shootTimer -= Time.deltaTime;
@@ -109,16 +109,16 @@ public class ShipShooting : MonoBehaviour
         {
             _shootTimer = 1f / ShootingSpeed;
             // Taken from the front of the pool; the pool must not be empty.
-            var _bullet = _bulletsPool[0];
-            _bullet.transform.position = _shotPoint.position;
-            _bullet.gameObject.SetActive(true);
+            var bullet = _bulletsPool[0];
+            bullet.transform.position = _shotPoint.position;
+            bullet.gameObject.SetActive(true);
 
             // Both renderers get the colour. SquadController compares it with the block colour,
             // and white damages any block.
             var color = WhiteColor ? Color.white : _colorController.CurrentColor;
-            _bullet.color = color;
-            _sprites[_bullet].color = color;
-            _spawnedBullets.Add(_bullet);
+            bullet.color = color;
+            _sprites[bullet].color = color;
+            _spawnedBullets.Add(bullet);
             _bulletsPool.RemoveAt(0);
 
             if (PlayerInfo.Instance.Sounds)
