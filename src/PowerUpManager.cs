@@ -82,7 +82,7 @@ public class PowerUpManager : MonoBehaviour
             // The countdown runs only while no power-up is on screen, so at most one exists at a
             // time.
             _timer -= Time.deltaTime;
-            if (_timer is not null & _timer <= 0)
+            if (_timer <= 0)
             {
                 _timer = _cooldown;
 

@@ -38,7 +38,7 @@ public class ShipController : MonoBehaviour
                     s.Enabled &&
                     (_shipShooting.WhiteColor || s.Color == color)).FirstOrDefault();
         }
-        catch (Exception e)
+        catch (Exception)
         {
         }
     }

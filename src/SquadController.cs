@@ -92,8 +92,8 @@ public class SquadController : MonoBehaviour
         var col = _particle.colorOverLifetime;
 
         // Constant-colour gradient so the burst matches the block colour.
-        var a = new Gradient();
-        a.SetKeys(
+        var gradient = new Gradient();
+        gradient.SetKeys(
             new GradientColorKey[]
             {
                 new GradientColorKey(Color, 0f), new GradientColorKey(Color, 1f)
@@ -113,7 +113,7 @@ public class SquadController : MonoBehaviour
         // already disabled above, so it is not exploded or scored twice.
         _onDestroy?.Invoke();
 
-        col.color = a;
+        col.color = gradient;
 
         _particle.Clear();
         _particle.Play();
